@@ -994,7 +994,7 @@ namespace AutomateGLConsolidation
                         // post would include it. Batches already flagged ready stay flagged.
                         if (IsBatchActive(vGLBCTL))
                         {
-                            log.Append(string.Format(Properties.Resources.WARNING_ACTIVE_GL_BATCH, vGLBCTL.GetValue(1), vGLBCTL.Field(4).Name, vGLBCTL.GetValue(1), Application.ProductName), EventLogEntryType.Warning);
+                            log.Append(string.Format(Properties.Resources.WARNING_ACTIVE_GL_BATCH, vGLBCTL.GetValue(1), vGLBCTL.Field(4).Name, vGLBCTL.GetValue(4), Application.ProductName), EventLogEntryType.Warning);
                             return;
                         }
                         continue;

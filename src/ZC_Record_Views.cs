@@ -227,4 +227,17 @@ namespace AutomateGLConsolidation
 
     #endregion
 
+    #region ZC
+
+    /// <summary>
+    /// The file patterns of the export files that the ZC0007 process writes
+    /// (COMPANY_PROCESS_YYYYPP.ZCE), which Import sends to the consolidation company.
+    /// </summary>
+    public static class ZC
+    {
+        public static readonly string[] ExportFilter = { "*.ZCE" };
+    }
+
+    #endregion
+
 }
