@@ -21,7 +21,6 @@ namespace AutomateGLConsolidation
       public Form1()
       {
          InitializeComponent();
-         Text = Helper.AssemblyProduct;
          ReadSettings();
          LicenseFile licenseFile;
          try

@@ -13,7 +13,7 @@ namespace AccpacCOMAPI
          Session = session;
       }
 
-      public AccpacSession Session { get; private set; }
+      internal AccpacSession Session { get; private set; }
 
       internal string CompanyFolder
       {
@@ -30,7 +30,6 @@ namespace AccpacCOMAPI
          var rows = AccpacHost.ReadTable(Path.Combine(CompanyFolder, "company.txt"));
          var company = new AccpacCompany
          {
-            Name = AccpacHost.Lookup(rows, "Name"),
             FiscalPeriods = Convert.ToInt32(AccpacHost.Lookup(rows, "Periods")),
             Applications = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
          };
@@ -47,8 +46,6 @@ namespace AccpacCOMAPI
 
    public class AccpacCompany
    {
-      public string Name { get; set; }
-
       public int FiscalPeriods { get; set; }
 
       /// <summary>

@@ -19,7 +19,7 @@ namespace AccpacCOMAPI
 
       public string CompanyID { get; private set; }
 
-      public DateTime SessionDate { get; private set; }
+      internal DateTime SessionDate { get; private set; }
 
       /// <summary>
       /// Messages of the calls that failed, oldest first, until the caller clears them.

@@ -37,7 +37,7 @@ namespace AccpacCOMAPI
          RecordClear();
       }
 
-      public AccpacDBLink DBLink { get; private set; }
+      internal AccpacDBLink DBLink { get; private set; }
 
       public AccpacSession Session
       {

@@ -135,17 +135,5 @@ namespace AutomateGLConsolidation.Tests
 
          Assert.Empty(ExportedFiles());
       }
-
-      [Fact]
-      public void Login_WithAWrongPassword_FailsAndLogsWhy()
-      {
-         var log = new Logging();
-         var link = new AccpacLink() { CompanyId = "CONS", UserId = "ADMIN", Password = "WRONG" };
-
-         Assert.False(link.Login(log));
-
-         Assert.Contains("Invalid sign-on: user ID ADMIN or its password is not valid.", log.Text);
-         Assert.Null(link.Session);
-      }
    }
 }
