@@ -84,8 +84,7 @@ namespace AutomateGLConsolidation
          chkPostGL.Checked = _settings.PostGL;
          chkProvisionalPost.Checked = _settings.ProvisionalPost;
          chkDefaultYearPeriod.Checked = _settings.DefaultYearPeriod;
-         radSeparately.Checked = _settings.PostHowToGL == ConsolidationSettings.PostBatchesHowInGL.Separately;
-         radRange.Checked = !radSeparately.Checked;
+         (_settings.PostHowToGL == ConsolidationSettings.PostBatchesHowInGL.Separately ? radSeparately : radRange).Checked = true;
          foreach (var source in _settings.Sources)
          {
             var row = new DataGridViewRow() { Tag = source };
@@ -163,8 +162,7 @@ namespace AutomateGLConsolidation
       private void chkProvisionalPost_CheckedChanged(object sender, EventArgs e)
       {
          _settings.ProvisionalPost = chkProvisionalPost.Checked;
-         radSeparately.Checked = _settings.PostHowToGL == ConsolidationSettings.PostBatchesHowInGL.Separately;
-         radRange.Checked = !radSeparately.Checked;
+         (_settings.PostHowToGL == ConsolidationSettings.PostBatchesHowInGL.Separately ? radSeparately : radRange).Checked = true;
       }
 
       private void radSeparately_CheckedChanged(object sender, EventArgs e)
