@@ -67,23 +67,26 @@ namespace AccpacCOMAPI
          return _current[iIndex - 1];
       }
 
-      internal string GetText(int iIndex)
+      /// <summary>
+      /// The position of the value in the field's list of texts, or -1 when it names none.
+      /// </summary>
+      private int TextIndex(int iIndex, string sValue)
       {
          int iValue;
          var texts = _fieldTexts[iIndex - 1];
-         if (texts != null && int.TryParse(Get(iIndex), out iValue) && iValue >= 0 && iValue < texts.Length)
-         {
-            return texts[iValue];
-         }
-         return Get(iIndex);
+         return texts != null && int.TryParse(sValue, out iValue) && iValue >= 0 && iValue < texts.Length ? iValue : -1;
+      }
+
+      internal string GetText(int iIndex)
+      {
+         var iText = TextIndex(iIndex, Get(iIndex));
+         return iText < 0 ? Get(iIndex) : _fieldTexts[iIndex - 1][iText];
       }
 
       internal void Put(int iIndex, object value, bool bVerify)
       {
          var sValue = value is DateTime ? ((DateTime)value).ToString("yyyyMMdd") : Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
-         var texts = _fieldTexts[iIndex - 1];
-         int iValue;
-         if (bVerify && texts != null && !(int.TryParse(sValue, out iValue) && iValue >= 0 && iValue < texts.Length))
+         if (bVerify && _fieldTexts[iIndex - 1] != null && TextIndex(iIndex, sValue) < 0)
          {
             Fail(string.Format("{0} is not a valid value for {1}.", sValue, FieldName(iIndex)));
          }
