@@ -332,7 +332,7 @@ namespace AutomateGLConsolidation
          this.gridSources.Name = "gridSources";
          this.gridSources.TabIndex = 0;
          this.gridSources.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.gridSources_CellValueChanged);
-         this.gridSources.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.gridSources_UserDeletedRow);
+         this.gridSources.RowsRemoved += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(this.gridSources_RowsRemoved);
          // 
          // txtLog
          // 

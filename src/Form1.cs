@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -142,11 +143,16 @@ namespace AutomateGLConsolidation
          source.Enabled = Equals(row.Cells[colEnabled.Index].Value, true);
       }
 
-      private void gridSources_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
+      /// <summary>
+      /// The Delete key raises RowsRemoved on Windows and under Mono alike: each source that no row
+      /// holds any more leaves the settings. Removing a source changes no source's own flag.
+      /// </summary>
+      private void gridSources_RowsRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
       {
-         // Removing a source changes no source's own flag.
-         _settings.Sources.Remove(e.Row.Tag as Source);
-         _settings.Changed = true;
+         if (_settings.Sources.RemoveAll(source => !gridSources.Rows.Cast<DataGridViewRow>().Any(row => row.Tag == source)) > 0)
+         {
+            _settings.Changed = true;
+         }
       }
 
       private void txtExportFolder_TextChanged(object sender, EventArgs e)

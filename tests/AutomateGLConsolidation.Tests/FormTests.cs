@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Xunit;
@@ -68,15 +69,29 @@ namespace AutomateGLConsolidation.Tests
          }
          using (var form = new Form1())
          {
+            form.Show();
             Assert.False(form._settings.Changed);
             Assert.Equal(_exportFolder, Find<TextBox>(form, "txtExportFolder").Text);
             Assert.Equal("EAST", form._settings.Sources[0].CompanyId);
             Assert.False(form._settings.Sources[0].Enabled);
             Assert.True(form._settings.ProvisionalPost);
 
-            Find<DataGridView>(form, "gridSources").Rows[0].Cells[4].Value = true;
+            var grid = Find<DataGridView>(form, "gridSources");
+            grid.Rows[0].Cells[4].Value = true;
             Assert.True(form._settings.Sources[0].Enabled);
             Assert.True(form._settings.Changed);
+
+            Find<Button>(form, "btnSave").PerformClick();
+            // The Delete key on a selected row header, as the user removes a source.
+            grid.Rows[0].Selected = true;
+            typeof(DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { Keys.Delete });
+            Assert.Empty(form._settings.Sources);
+            Assert.True(form._settings.Changed);
+            Find<Button>(form, "btnSave").PerformClick();
+         }
+         using (var form = new Form1())
+         {
+            Assert.Empty(form._settings.Sources);
          }
       }
    }
