@@ -78,9 +78,9 @@ namespace AutomateGLConsolidation
                 }
                 else if (_sources != null && value != null)
                 {
-                    // With both lists present, a change is flagged only when the new list holds an
-                    // element that Source's comparer finds nowhere in the old list.
-                    SetChanged(value.Except(_sources, new Source()).Any());
+                    // With both lists present, a change is flagged when either list holds an
+                    // element that Source's comparer finds nowhere in the other.
+                    SetChanged(value.Except(_sources, new Source()).Any() || _sources.Except(value, new Source()).Any());
                 }
                 _sources = value;
             }
@@ -174,12 +174,12 @@ namespace AutomateGLConsolidation
             _vZCSEQSV = new AccpacViewHandle("ZC0011");
             _vZCIMPTV = new AccpacViewHandle("ZC0008");
             _vGLOPT = new AccpacViewHandle("GL0005");
+            _bViewsOpen = true;
             _vZCEXPTV.Open(link.CompanyDbLink);
             _vZCESPHV.Open(link.CompanyDbLink);
             _vZCSEQSV.Open(link.CompanyDbLink);
             _vZCIMPTV.Open(link.CompanyDbLink);
             _vGLOPT.Open(link.CompanyDbLink);
-            _bViewsOpen = true;
         }
         private void CloseViews()
         {
@@ -956,9 +956,10 @@ namespace AutomateGLConsolidation
 
         /// <summary>
         /// Marks every eligible batch from batchFrom to batchTo as ready to post, then posts the
-        /// whole range in one call. The comparison is on the batch number as a string.
+        /// whole range in one call. The comparison is on the batch number as a string. Returns
+        /// false when an active batch of another kind stops it.
         /// </summary>
-        private  void PostGLBatchRange(AccpacLink targetLink, Logging log, string batchFrom, string batchTo)
+        private  bool PostGLBatchRange(AccpacLink targetLink, Logging log, string batchFrom, string batchTo)
         {
             var nLogging = log.Nesting;
             log.Nesting++;
@@ -971,6 +972,7 @@ namespace AutomateGLConsolidation
                 string sFilter = string.Format("{0}>=\"{1}\" AND {0}<=\"{2}\"", vGLBCTL.Field(1).Name, batchFrom, batchTo);
                 vGLBCTL.PutValue(1, batchFrom, false);
                 vGLBCTL.Browse(sFilter, true);
+                var lReadyBatches = new List<string>();
                 while (vGLBCTL.Fetch())
                 {
                     // Only batches with field 7 equal to "3" and status "1" are set ready. Other
@@ -990,16 +992,21 @@ namespace AutomateGLConsolidation
                     else
                     {
                         // A batch of any other kind that is still active inside the range stops
-                        // the method with a warning before anything is posted, because a range
-                        // post would include it. Batches already flagged ready stay flagged.
+                        // the method with a warning before any batch is flagged or posted, because
+                        // a range post would include it.
                         if (IsBatchActive(vGLBCTL))
                         {
                             log.Append(string.Format(Properties.Resources.WARNING_ACTIVE_GL_BATCH, vGLBCTL.GetValue(1), vGLBCTL.Field(4).Name, vGLBCTL.GetValue(4), Application.ProductName), EventLogEntryType.Warning);
-                            return;
+                            return false;
                         }
                         continue;
                     }
-
+                    lReadyBatches.Add(vGLBCTL.GetValue(1).ToString());
+                }
+                foreach (var sBatch in lReadyBatches)
+                {
+                    vGLBCTL.PutValue(1, sBatch, false);
+                    vGLBCTL.Read();
                     if (log.Level == Logging.LogLevel.Detail)
                     {
                         log.Append(string.Format(Properties.Resources.MSG_SETTING_GL_BATCH_READY_TO_POST, vGLBCTL.GetValue(1)));
@@ -1026,7 +1033,7 @@ namespace AutomateGLConsolidation
                 vGLBCTL.Close();
                 log.Nesting = nLogging;
             }
-            return;
+            return true;
         }
 
         /// <summary>
@@ -1130,7 +1137,10 @@ namespace AutomateGLConsolidation
                         // browse returning batches in ascending order.
                         var iFirstBatch = dBatches.First();
                         var iLastBatch = dBatches.Last();
-                        PostGLBatchRange(targetLink, log, iFirstBatch.Key, iLastBatch.Key);
+                        if (!PostGLBatchRange(targetLink, log, iFirstBatch.Key, iLastBatch.Key))
+                        {
+                            return false;
+                        }
                     }
                 }
                 else

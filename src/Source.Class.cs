@@ -133,7 +133,7 @@ namespace AutomateGLConsolidation
 
          return (x.CompanyId == y.CompanyId && x.ExportProcessid == y.ExportProcessid 
                  && x.ImportUnitid == y.ImportUnitid
-                 && x.Segment == y.Segment);
+                 && x.Segment == y.Segment && x.Enabled == y.Enabled);
       }
 
       public int GetHashCode(Source obj)

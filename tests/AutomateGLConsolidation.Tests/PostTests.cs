@@ -80,10 +80,11 @@ namespace AutomateGLConsolidation.Tests
             "000123\tZC batch\t20261130\tZC\t2026\t11\t3\t1\t0");
          var log = new Logging();
 
-         Assert.True(Settings().PostGLBatches(SignOn(log), log, "121"));
+         Assert.False(Settings().PostGLBatches(SignOn(log), log, "121"));
 
          Assert.Contains(string.Format(R.WARNING_ACTIVE_GL_BATCH, "000122", "SRCELEDGR", "GL", Helper.AssemblyProduct), log.Text);
-         Assert.Equal(new[] { "000121:9", "000122:1", "000123:1" }, Statuses());
+         Assert.DoesNotContain(string.Format(R.MSG_SUCCEEDED, string.Format(R.MSG_POSTING, "CONS")), log.Text);
+         Assert.Equal(new[] { "000121:1", "000122:1", "000123:1" }, Statuses());
       }
 
       [Fact]
