@@ -48,7 +48,7 @@ namespace AutomateGLConsolidation
             ExportFolder = string.Empty;
             Sources = new List<Source>();
             // Assigning false here also resets each source's own flag.
-            Changed = false; // Defalut values don't count as a change.
+            Changed = false; // Default values don't count as a change.
         }
 
         [XmlElement("EXPORTFOLDER")]
@@ -464,7 +464,7 @@ namespace AutomateGLConsolidation
         private void ExportSource(AccpacLink targetLink, Logging log, Source source)
         {
             int nLogging = log.Nesting;
-            var vSourceLink = new AccpacLink()
+            var sourceLink = new AccpacLink()
             {
                 CompanyId = source.CompanyId,
                 UserId = targetLink.UserId,
@@ -477,19 +477,19 @@ namespace AutomateGLConsolidation
                 log.Append(string.Format(Properties.Resources.MSG_STARTED,
                     string.Format(Properties.Resources.MSG_EXPORTING, source.ExportProcessid, source.CompanyId)));
                 log.Nesting++;
-                if (!vSourceLink.Login(log))
+                if (!sourceLink.Login(log))
                 {
                     return;
                 }
-                if(!vSourceLink.IsAppActive("ZC", "56A"))
+                if(!sourceLink.IsAppActive("ZC", "56A"))
                 {
-                    log.Append(string.Format(Properties.Resources.MSG_ZC_NOT_ACTIVE, "56A", vSourceLink.Session.CompanyID),EventLogEntryType.Information);
+                    log.Append(string.Format(Properties.Resources.MSG_ZC_NOT_ACTIVE, "56A", sourceLink.Session.CompanyID),EventLogEntryType.Information);
                     return;
                 }
                 // The views must be opened on the source link, because the export process and its
                 // settings live in the source company.
-                OpenViews(vSourceLink);
-                if(!LockExportProcess(vSourceLink,log,source))
+                OpenViews(sourceLink);
+                if(!LockExportProcess(sourceLink,log,source))
                 {
                     return;
                 }
@@ -502,10 +502,10 @@ namespace AutomateGLConsolidation
                 // Field 21 of the process header is the period offset. The target's year and
                 // period are converted into the source company's year and period.
                 int iPeriodOffset = Convert.ToInt32(_vZCESPHV.GetValue(21).ToString());
-                CalculateYearPeriod(this.FiscalYear, this.FiscalPeriod, iPeriodOffset, vSourceLink.CompanyDbLink.GetCompany().FiscalPeriods, out iOutputYear, out iOutputPeriod);
+                CalculateYearPeriod(this.FiscalYear, this.FiscalPeriod, iPeriodOffset, sourceLink.CompanyDbLink.GetCompany().FiscalPeriods, out iOutputYear, out iOutputPeriod);
                 // Calendar entries are keyed by company ID, so each source company gets its own
                 // period count.
-                if (! ReadFiscalCalendar(vSourceLink,iOutputYear, log))
+                if (! ReadFiscalCalendar(sourceLink,iOutputYear, log))
                 {
                     return ;
                 }
@@ -513,10 +513,10 @@ namespace AutomateGLConsolidation
                 // 14.
                 if (!IsAdjustmentPeriod)
                 {
-                    var fiscalCalendar = _dFiscalCalendars[vSourceLink.CompanyId];
+                    var fiscalCalendar = _dFiscalCalendars[sourceLink.CompanyId];
                     if (iOutputPeriod > fiscalCalendar.Periods)
                     {
-                        log.Append(string.Format(Properties.Resources.ERROR_PERIOD_BETWEEN, fiscalCalendar.Periods, vSourceLink.CompanyId),EventLogEntryType.Error);
+                        log.Append(string.Format(Properties.Resources.ERROR_PERIOD_BETWEEN, fiscalCalendar.Periods, sourceLink.CompanyId),EventLogEntryType.Error);
                         return;
                     }
                 }
@@ -561,11 +561,11 @@ namespace AutomateGLConsolidation
                 {
                     // The process leaves the file name in field 4, relative to the company's
                     // folder on the host. It is copied into ExportFolder on the client.
-                    var sExportFilepath = vSourceLink.Session.CompanyID + "\\" + _vZCEXPTV.GetValue(4);
+                    var sExportFilepath = sourceLink.Session.CompanyID + "\\" + _vZCEXPTV.GetValue(4);
                     try
                     {
-                        vSourceLink.Session.TransferFiles(tagFileLocation.FILE_ON_HOST, sExportFilepath,tagFileLocation.FILE_ON_CLIENT, ExportFolder);
-                        log.Append(vSourceLink.Session);
+                        sourceLink.Session.TransferFiles(tagFileLocation.FILE_ON_HOST, sExportFilepath,tagFileLocation.FILE_ON_CLIENT, ExportFolder);
+                        log.Append(sourceLink.Session);
                         // Nesting is restored before the summary line so that it aligns with the
                         // "started" line.
                         log.Nesting = nLogging;
@@ -573,21 +573,21 @@ namespace AutomateGLConsolidation
                     }
                     catch(Exception ex)
                     {
-                        log.Append(vSourceLink.Session, "ExportSource", ex);
+                        log.Append(sourceLink.Session, "ExportSource", ex);
                         log.Nesting = nLogging;
                         log.Append(string.Format(Properties.Resources.ERROR_EXPORT_FAILED, source.CompanyId, source.ExportProcessid, ex.Message),EventLogEntryType.Error);
                     }
                 }
                 else
                 {
-                    log.Append(vSourceLink.Session);
+                    log.Append(sourceLink.Session);
                     log.Nesting = nLogging;
                     log.Append(string.Format(Properties.Resources.ERROR_EXPORT_FAILED, source.CompanyId, source.ExportProcessid, _vZCEXPTV.View.LastReturnCode), EventLogEntryType.Error);
                 }
             }
             catch (Exception ex)
             {
-                log.Append(vSourceLink.Session ,"ExportSource", ex);
+                log.Append(sourceLink.Session ,"ExportSource", ex);
                 log.Nesting = nLogging;
                 // Falls back to the exception message when the export view was never created.
                 if (_vZCEXPTV != null)
@@ -601,9 +601,9 @@ namespace AutomateGLConsolidation
             }
             finally
             {
-                UnlockExportProcess(vSourceLink, log, source);
+                UnlockExportProcess(sourceLink, log, source);
                 CloseViews();
-                vSourceLink.Logoff();
+                sourceLink.Logoff();
                 log.Nesting = nLogging;
             }
         }
@@ -663,7 +663,7 @@ namespace AutomateGLConsolidation
                     }
                     else
                     {
-                        log.Append(string.Format(Properties.Resources.MSG_SOURCE_COMPANY_NOT_EABLED, source.CompanyId));
+                        log.Append(string.Format(Properties.Resources.MSG_SOURCE_COMPANY_NOT_ENABLED, source.CompanyId));
                     }
                 }
                 return true;
@@ -706,7 +706,7 @@ namespace AutomateGLConsolidation
                 }
                 if (iFiles == 0)
                 {
-                    log.Append(string.Format(Properties.Resources.MSG_NO_FILES_READY_FOR_MPORT, _vZCIMPTV.View.Session.CompanyID));
+                    log.Append(string.Format(Properties.Resources.MSG_NO_FILES_READY_FOR_IMPORT, _vZCIMPTV.View.Session.CompanyID));
                 }
                 return iFiles > 0;
             }
@@ -838,7 +838,7 @@ namespace AutomateGLConsolidation
                 log.Nesting++;
                 log.Append(string.Format(Properties.Resources.MSG_STARTED,string.Format(Properties.Resources.MSG_IMPORTING,targetLink.Session.CompanyID)));
                 var sImportFolder = Helper.AppendPath(targetLink.Session.CompanyID, "ZCIMPORT");
-                var iFilesImporterd = 0;
+                var iFilesImported = 0;
                 // Every file matching each export filter is moved into the company's ZCIMPORT
                 // folder on the host and then deleted locally. A failed transfer throws before the
                 // delete, so the file stays for the next run.
@@ -854,7 +854,7 @@ namespace AutomateGLConsolidation
                         }
                         targetLink.Session.TransferFiles(tagFileLocation.FILE_ON_CLIENT, sImportFilepath, tagFileLocation.FILE_ON_HOST, sImportFolder);
                         File.Delete(sImportFilepath);
-                        iFilesImporterd++;
+                        iFilesImported++;
                         if (log.Level == Logging.LogLevel.Detail)
                         {
                             log.Append(string.Format(Properties.Resources.MSG_SUCCEEDED, string.Format(Properties.Resources.MSG_IMPORTING_FILE, sImportFilepath, targetLink.Session.CompanyID)));
@@ -863,12 +863,12 @@ namespace AutomateGLConsolidation
                     log.Nesting--;
                 }
                 log.Nesting++;
-                log.Append(string.Format(Properties.Resources.MSG_FILES_IMPORTED, iFilesImporterd, targetLink.Session.CompanyID) );
+                log.Append(string.Format(Properties.Resources.MSG_FILES_IMPORTED, iFilesImported, targetLink.Session.CompanyID) );
 
                 // Relog On To Determine Files That Are Ready For ZCIMPORT To Process.
                 CloseViews();
                 OpenViews(targetLink);
-                if (iFilesImporterd > 0)
+                if (iFilesImported > 0)
                 {
                     if (LoadImportFiles(log))
                     {
@@ -1135,9 +1135,9 @@ namespace AutomateGLConsolidation
                     {
                         // The first and last fetched batch set the range, so this relies on the
                         // browse returning batches in ascending order.
-                        var iFirstBatch = dBatches.First();
-                        var iLastBatch = dBatches.Last();
-                        if (!PostGLBatchRange(targetLink, log, iFirstBatch.Key, iLastBatch.Key))
+                        var firstBatch = dBatches.First();
+                        var lastBatch = dBatches.Last();
+                        if (!PostGLBatchRange(targetLink, log, firstBatch.Key, lastBatch.Key))
                         {
                             return false;
                         }

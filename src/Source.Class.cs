@@ -142,10 +142,10 @@ namespace AutomateGLConsolidation
          var intExportProcessid = (obj.ExportProcessid == null) ? 0 : obj.ExportProcessid.GetHashCode();
          var intImportUnitid = (obj.ImportUnitid == null) ? 0 : obj.ImportUnitid.GetHashCode();
          var intSegment = (obj.Segment == null) ? 0 : obj.Segment.GetHashCode();
-         var intEnaled = obj.Enabled.GetHashCode();
+         var intEnabled = obj.Enabled.GetHashCode();
 
          return (intCompanyId ^ intExportProcessid ^ intImportUnitid ^ intSegment ^
-                 intEnaled);
+                 intEnabled);
       }
       #endregion
    }

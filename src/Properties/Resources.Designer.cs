@@ -524,9 +524,9 @@ namespace AutomateGLConsolidation.Properties {
         /// <summary>
         ///   Looks up a localized string similar to No files &quot;Ready for Import&quot; found..
         /// </summary>
-        internal static string MSG_NO_FILES_READY_FOR_MPORT {
+        internal static string MSG_NO_FILES_READY_FOR_IMPORT {
             get {
-                return ResourceManager.GetString("MSG_NO_FILES_READY_FOR_MPORT", resourceCulture);
+                return ResourceManager.GetString("MSG_NO_FILES_READY_FOR_IMPORT", resourceCulture);
             }
         }
         
@@ -657,9 +657,9 @@ namespace AutomateGLConsolidation.Properties {
         ///   Looks up a localized string similar to   Source company {0} is not enabled for GL Consolidation...
         ///.
         /// </summary>
-        internal static string MSG_SOURCE_COMPANY_NOT_EABLED {
+        internal static string MSG_SOURCE_COMPANY_NOT_ENABLED {
             get {
-                return ResourceManager.GetString("MSG_SOURCE_COMPANY_NOT_EABLED", resourceCulture);
+                return ResourceManager.GetString("MSG_SOURCE_COMPANY_NOT_ENABLED", resourceCulture);
             }
         }
         

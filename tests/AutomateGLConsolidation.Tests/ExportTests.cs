@@ -79,7 +79,7 @@ namespace AutomateGLConsolidation.Tests
 
          settings.Export(SignOn(log), log);
 
-         Assert.Contains(string.Format(R.MSG_SOURCE_COMPANY_NOT_EABLED, "EAST"), log.Text);
+         Assert.Contains(string.Format(R.MSG_SOURCE_COMPANY_NOT_ENABLED, "EAST"), log.Text);
          Assert.Equal(new[] { "WEST_WESTSEQ_202610.ZCE" }, ExportedFiles());
       }
 

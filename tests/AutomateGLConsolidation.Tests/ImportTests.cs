@@ -35,7 +35,7 @@ namespace AutomateGLConsolidation.Tests
          Assert.True(settings.Import(link, log), log.Text);
 
          Assert.True(File.Exists(Path.Combine(_host, "CONS", "ZCIMPORT", "NOTES.ZCE")));
-         Assert.Contains(string.Format(R.MSG_NO_FILES_READY_FOR_MPORT, "CONS"), log.Text);
+         Assert.Contains(string.Format(R.MSG_NO_FILES_READY_FOR_IMPORT, "CONS"), log.Text);
          Assert.Contains(string.Join("  ", ZCIMPTV.RecordTitles), log.Text);
          Assert.Contains(string.Format(R.MSG_FILES_NOT_READY_FOR_IMPORT, 1), log.Text);
          Assert.Equal(3, Records("CONS", "GL0008").Length);
