@@ -169,10 +169,10 @@ namespace AutomateGLConsolidation
             {
                 return;
             }
-            _vZCEXPTV = new AccpacViewHandle("ZC0007");
-            _vZCESPHV = new AccpacViewHandle("ZC0001");
-            _vZCSEQSV = new AccpacViewHandle("ZC0011");
-            _vZCIMPTV = new AccpacViewHandle("ZC0008");
+            _vZCEXPTV = new AccpacViewHandle(ZCEXPTV.ROTOID);
+            _vZCESPHV = new AccpacViewHandle(ZCESPHV.ROTOID);
+            _vZCSEQSV = new AccpacViewHandle(ZCSEQSV.ROTOID);
+            _vZCIMPTV = new AccpacViewHandle(ZCIMPTV.ROTOID);
             _vGLOPT = new AccpacViewHandle("GL0005");
             _bViewsOpen = true;
             _vZCEXPTV.Open(link.CompanyDbLink);
@@ -313,7 +313,7 @@ namespace AutomateGLConsolidation
                     // The error text takes its field name from the export view, so views must be
                     // open before this path is reached. Import calls OpenViews first for this
                     // reason.
-                    log.Append(string.Format(Properties.Resources.ERROR_CANNOT_BE_BLANK, _vZCEXPTV.Field(17).Name),EventLogEntryType.Error);
+                    log.Append(string.Format(Properties.Resources.ERROR_CANNOT_BE_BLANK, _vZCEXPTV.Field(ZCEXPTV.IDX_FISCYR).Name),EventLogEntryType.Error);
                     return false;
                 }
                 vFiscalCalendar.Open(link.CompanyDbLink);
@@ -350,17 +350,17 @@ namespace AutomateGLConsolidation
         {
             if (string.IsNullOrEmpty(source.ExportProcessid))
             {
-                log.Append(string.Format(Properties.Resources.ERROR_CANNOT_BE_BLANK, _vZCESPHV.Field(1).Name));
+                log.Append(string.Format(Properties.Resources.ERROR_CANNOT_BE_BLANK, _vZCESPHV.Field(ZCESPHV.IDX_PROCESS).Name));
                 return false;
             }
             try
             {
-                _vZCESPHV.PutValue(1, source.ExportProcessid, true);
+                _vZCESPHV.PutValue(ZCESPHV.IDX_PROCESS, source.ExportProcessid, true);
                 if (_vZCESPHV.Read())
                 {
                     return true;
                 }
-                log.Append(string.Format(Properties.Resources.ERROR_NOT_EXIST, _vZCESPHV.GetValue(1)));
+                log.Append(string.Format(Properties.Resources.ERROR_NOT_EXIST, _vZCESPHV.GetValue(ZCESPHV.IDX_PROCESS)));
             }
             catch (Exception ex)
             {
@@ -385,13 +385,13 @@ namespace AutomateGLConsolidation
                     throw new Exception(string.Format(Properties.Resources.ERROR_NOT_EXIST, "GL" + _vGLOPT.View.Description));
                 }
 
-                // The range starts one past the last sequence already exported (field 6) and ends
-                // one before the GL next posting sequence (field 24). For example, 40 and 51 give
+                // The range starts one past the last sequence already exported and ends one before
+                // the GL next posting sequence (GL options field 24). For example, 40 and 51 give
                 // 41..50. When begin exceeds end, the caller treats it as nothing to export.
-                var iBeginSeq = Convert.ToInt32(_vZCSEQSV.GetValue(6)) + 1;
+                var iBeginSeq = Convert.ToInt32(_vZCSEQSV.GetValue(ZCSEQSV.IDX_LASTPSEQ)) + 1;
                 var iEndingSeq = Convert.ToInt32(_vGLOPT.GetValue(24)) - 1;
-                _vZCEXPTV.PutValue(15, iBeginSeq, true);
-                _vZCEXPTV.PutValue(16, iEndingSeq, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_PSEQFR, iBeginSeq, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_PSEQTO, iEndingSeq, true);
                 return true;
             }
             catch (Exception ex)
@@ -499,9 +499,9 @@ namespace AutomateGLConsolidation
                 }
                 int iOutputYear;
                 int iOutputPeriod;
-                // Field 21 of the process header is the period offset. The target's year and
-                // period are converted into the source company's year and period.
-                int iPeriodOffset = Convert.ToInt32(_vZCESPHV.GetValue(21).ToString());
+                // The process header's period offset converts the target's year and period into
+                // the source company's year and period.
+                int iPeriodOffset = Convert.ToInt32(_vZCESPHV.GetValue(ZCESPHV.IDX_PERDOFFS).ToString());
                 CalculateYearPeriod(this.FiscalYear, this.FiscalPeriod, iPeriodOffset, sourceLink.CompanyDbLink.GetCompany().FiscalPeriods, out iOutputYear, out iOutputPeriod);
                 // Calendar entries are keyed by company ID, so each source company gets its own
                 // period count.
@@ -520,17 +520,17 @@ namespace AutomateGLConsolidation
                         return;
                     }
                 }
-                _vZCEXPTV.PutValue(1, source.ExportProcessid, true);
-                _vZCEXPTV.PutValue(2, _vZCESPHV.GetValue(2), true);
-                _vZCEXPTV.PutValue(3, _vZCESPHV.GetValue(15), true);
-                // When field 15 equals 1, the export works by posting sequence and needs a
-                // begin/end range. An empty range ends this source without an error.
-                if (Convert.ToInt16(_vZCESPHV.GetValue(15)) == 1)
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_PROCESS, source.ExportProcessid, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_DESCR, _vZCESPHV.GetValue(ZCESPHV.IDX_DESCR), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPMETH, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPMETH), true);
+                // An export by posting sequence needs a begin/end range. An empty range ends this
+                // source without an error.
+                if (Convert.ToInt16(_vZCESPHV.GetValue(ZCESPHV.IDX_EXPMETH)) == ZCESPHV.EXPMETH_TransactionsByPostingSequence)
                 {
                     if (PutPostingSequences(log))
                     {
-                        var iBeginSeq = Convert.ToInt32(_vZCEXPTV.GetValue(15));
-                        var iEndingSeq = Convert.ToInt32(_vZCEXPTV.GetValue(16));
+                        var iBeginSeq = Convert.ToInt32(_vZCEXPTV.GetValue(ZCEXPTV.IDX_PSEQFR));
+                        var iEndingSeq = Convert.ToInt32(_vZCEXPTV.GetValue(ZCEXPTV.IDX_PSEQTO));
                         if (iBeginSeq > iEndingSeq)
                         {
                             log.Append(Properties.Resources.MSG_NO_TRANSACTIONS_TO_EXPORT);
@@ -542,26 +542,25 @@ namespace AutomateGLConsolidation
                         return ;
                     }
                 }
-                _vZCEXPTV.PutValue(6, _vZCESPHV.GetValue(23), true);
-                _vZCEXPTV.PutValue(7, _vZCESPHV.GetValue(26), true);
-                _vZCEXPTV.PutValue(8, _vZCESPHV.GetValue(27), true);
-                _vZCEXPTV.PutValue(14, _vZCESPHV.GetValue(64), true);
-                _vZCEXPTV.PutValue(9, _vZCESPHV.GetValue(28), true);
-                _vZCEXPTV.PutValue(10, _vZCESPHV.GetValue(22), true);
-                _vZCEXPTV.PutValue(6, _vZCESPHV.GetValue(23), true);
-                _vZCEXPTV.PutValue(12, _vZCESPHV.GetValue(62), true);
-                _vZCEXPTV.PutValue(13, _vZCESPHV.GetValue(63), true);
-                _vZCEXPTV.PutValue(19, CurrencyRateDate, true);
-                _vZCEXPTV.PutValue(20, TransactionDate, true);
-                _vZCEXPTV.PutValue(17, iOutputYear.ToString("0000"), true);
-                _vZCEXPTV.PutValue(18,iOutputPeriod.ToString("00"), true);
-                _vZCEXPTV.PutValue(4, ExportFolder, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPACCTS, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPACCTS), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPSRC, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPSRC), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPSEGS, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPSEGS), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPACCTGRP, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPACCTGRP), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPBUDS, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPBUDS), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPTRANS, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPTRANS), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPOPTFLD, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPOPTFLD), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPCSOFDS, _vZCESPHV.GetValue(ZCESPHV.IDX_EXPCSOFDS), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_CURNDATE, CurrencyRateDate, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_TRANSDATE, TransactionDate, true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_FISCYR, iOutputYear.ToString("0000"), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_FISCPERD,iOutputPeriod.ToString("00"), true);
+                _vZCEXPTV.PutValue(ZCEXPTV.IDX_EXPDIR, ExportFolder, true);
                 _vZCEXPTV.Process();
                 if (_vZCEXPTV.View.LastReturnCode == tagViewReturnCode.VIEW_SUCCESS)
                 {
-                    // The process leaves the file name in field 4, relative to the company's
-                    // folder on the host. It is copied into ExportFolder on the client.
-                    var sExportFilepath = sourceLink.Session.CompanyID + "\\" + _vZCEXPTV.GetValue(4);
+                    // The process leaves the file name in the export folder field, relative to the
+                    // company's folder on the host. It is copied into ExportFolder on the client.
+                    var sExportFilepath = sourceLink.Session.CompanyID + "\\" + _vZCEXPTV.GetValue(ZCEXPTV.IDX_EXPDIR);
                     try
                     {
                         sourceLink.Session.TransferFiles(tagFileLocation.FILE_ON_HOST, sExportFilepath,tagFileLocation.FILE_ON_CLIENT, ExportFolder);
@@ -684,22 +683,22 @@ namespace AutomateGLConsolidation
             try
             {
                 _vZCIMPTV.RecordClear();
-                // Field 30 = 0 makes Process only build the list of candidate files for this year
-                // and period, without importing them.
-                _vZCIMPTV.PutValue(5, (short)4, true);
-                _vZCIMPTV.PutValue(6, FiscalYear, true);
+                // CNTIMP_BuildContainer makes Process only build the list of candidate files for
+                // this year and period, without importing them.
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_IMPMETH, ZCIMPTV.IMPMETH_AllData, true);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_FISCYR, FiscalYear, true);
                 // The adjustment period is passed as "14", matching CalculateYearPeriod.
-                _vZCIMPTV.PutValue(7, IsAdjustmentPeriod ? 14.ToString("00") : FiscalPeriod, true);
-                _vZCIMPTV.PutValue(30, (short)0, false);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_FISCPERD, IsAdjustmentPeriod ? 14.ToString("00") : FiscalPeriod, true);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_CNTIMP, ZCIMPTV.CNTIMP_BuildContainer, false);
                 _vZCIMPTV.Process();
                 _vZCIMPTV.RecordClear();
                 _vZCIMPTV.Browse(string.Empty, true);
                 var iFiles = 0;
                 while (_vZCIMPTV.Fetch())
                 {
-                    // Only status 1 counts as ready. A false return means the caller skips the
+                    // Only IMPORTYN_Yes counts as ready. A false return means the caller skips the
                     // import process.
-                    if (Convert.ToInt16(_vZCIMPTV.GetValue(9)) == 1)
+                    if (Convert.ToInt16(_vZCIMPTV.GetValue(ZCIMPTV.IDX_IMPORTYN)) == ZCIMPTV.IMPORTYN_Yes)
                     {
                         iFiles++;
                     }
@@ -727,10 +726,10 @@ namespace AutomateGLConsolidation
             try
             {
                 _vZCIMPTV.RecordClear();
-                _vZCIMPTV.PutValue(5, (short)4, true);
-                _vZCIMPTV.PutValue(6, FiscalYear, true);
-                _vZCIMPTV.PutValue(7, IsAdjustmentPeriod ? 14.ToString("00") : FiscalPeriod, true);
-                _vZCIMPTV.PutValue(30, (short)0, false);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_IMPMETH, ZCIMPTV.IMPMETH_AllData, true);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_FISCYR, FiscalYear, true);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_FISCPERD, IsAdjustmentPeriod ? 14.ToString("00") : FiscalPeriod, true);
+                _vZCIMPTV.PutValue(ZCIMPTV.IDX_CNTIMP, ZCIMPTV.CNTIMP_BuildContainer, false);
                 _vZCIMPTV.Browse(string.Empty, true);
                 var iReady = 0;
                 var iNotReady = 0;
@@ -749,17 +748,16 @@ namespace AutomateGLConsolidation
                         }
                         log.ViewRecord(_vZCIMPTV.View, ZCIMPTV.RecordTitles, ZCIMPTV.RecordIdxs,bFirstHit);
                     }
-                    // Status 0 means not ready, 1 ready and 2 not applicable. Any other value is
-                    // shown in the detail listing but not counted.
-                    switch (Convert.ToInt16(_vZCIMPTV.GetValue(9)))
+                    // Any other value is shown in the detail listing but not counted.
+                    switch (Convert.ToInt16(_vZCIMPTV.GetValue(ZCIMPTV.IDX_IMPORTYN)))
                     {
-                        case 0:
+                        case ZCIMPTV.IMPORTYN_No:
                             iNotReady++;
                             break;
-                        case 1:
+                        case ZCIMPTV.IMPORTYN_Yes:
                             iReady++;
                             break;
-                        case 2:
+                        case ZCIMPTV.IMPORTYN_NA:
                             iNa++;
                             break;
                     }
@@ -872,9 +870,9 @@ namespace AutomateGLConsolidation
                 {
                     if (LoadImportFiles(log))
                     {
-                        // Field 30 = 1 switches Process from listing to actually importing the
+                        // CNTIMP_Import switches Process from listing to actually importing the
                         // ready files loaded just above.
-                        _vZCIMPTV.PutValue(30, (short) 1, false);
+                        _vZCIMPTV.PutValue(ZCIMPTV.IDX_CNTIMP, ZCIMPTV.CNTIMP_Import, false);
                         _vZCIMPTV.Process();
                     }
                 }
