@@ -419,13 +419,11 @@ namespace AutomateGLConsolidation
             int iCurrentPeriod = Convert.ToInt32(sInputPeriod);
             if (iOffset == 0)
             {
-                iOutputYear = iOutputYear;
                 iOutputPeriod = iCurrentPeriod;
                 return;
             }
 
             iOutputPeriod = iCurrentPeriod;
-            iOutputYear = iOutputYear;
             // Period 14 (the adjustment period) keeps its number, and only whole years of offset
             // apply. With offset 3 and 12 periods, 3/12 is 0, so the year is unchanged.
             if (iCurrentPeriod > 13)
@@ -813,7 +811,7 @@ namespace AutomateGLConsolidation
                 }
                 if (!Directory.Exists(ExportFolder))
                 {
-                    log.Append(string.Format(string.Format(Properties.Resources.ERROR_NOT_EXIST, "Export Folder"),ExportFolder), EventLogEntryType.Error);
+                    log.Append(string.Format(Properties.Resources.ERROR_NOT_EXIST, "Export Folder"), EventLogEntryType.Error);
                     return false;
                 }
                 if (string.IsNullOrEmpty(FiscalYear))
